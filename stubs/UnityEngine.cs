@@ -200,7 +200,7 @@ namespace UnityEngine
     // The engine's frame, which the start calls: the stand-in's own member, not the engine's.
     public static class Engine
     {
-        public const float step = 0.02f;
+        const float step = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<GameObject> destroying = new List<GameObject>();
         internal static KeyCode[] released = new KeyCode[0];

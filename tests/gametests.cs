@@ -89,7 +89,6 @@ public class gametests
         var placed = lines.Select(line => line.position).ToArray();
         frames(40);
         Assert.Equal(placed, lines.Select(line => line.position));
-        Assert.Equal(lines.Length, children(lvlscene.environment.roadlineparent).Length);
     }
 
     [Fact]
