@@ -16,7 +16,7 @@ public class cargenerator : MonoBehaviour {
     public float relspeed;
 
     private float timer;
-    public int maxcars = 16; // This so it won't crush if something goes wrong.
+    public int maxcars = 16; // This so it won't crash if something goes wrong.
     public float carsdistance = 10.0f; //In units.
     public float carappartchance = 0.1f;
     public float extratime = 0.01f;

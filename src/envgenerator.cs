@@ -8,7 +8,7 @@ public class envgenerator : MonoBehaviour {
     public int livelines;
     public float relativez;
 
-    public int maxlines = 16; // This so it won't crush if something goes wrong.
+    public int maxlines = 16; // This so it won't crash if something goes wrong.
     public float linedistance = 10.0f; //In units.
     public float extratime = 0.01f;
     private float timer;

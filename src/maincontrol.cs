@@ -20,7 +20,7 @@ public class maincontrol : MonoBehaviour {
     GameObject tempcar;
     public int heroposz;
     public int heroposx = -1;
-    int heroposxtemp = -1; // used for makring
+    int heroposxtemp = -1; // used for marking
     public int line;
     public int cartype;
     public int wantedcarid;

@@ -11,7 +11,7 @@ public class roadlinegenerator : MonoBehaviour {
     public float relativez;
 
     private float timer;
-    public int maxlines = 16; // This so it won't crush if something goes wrong.
+    public int maxlines = 16; // This so it won't crash if something goes wrong.
     public float linedistance = 10.0f; //In units.
     public float extratime = 0.01f;
 
