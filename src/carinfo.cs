@@ -11,11 +11,9 @@ public class carinfo : MonoBehaviour {
     public float farlifedistance = 20.0f;
     void Update()
     {
-        var temp = gameObject.transform.position;
-
         // With farlifedistance 20 and controlcube at z 0, a car is removed once its z drops below
         // -20.
-        if (temp.z + farlifedistance < controlcube.transform.position.z)
+        if (gameObject.transform.position.z + farlifedistance < controlcube.transform.position.z)
         {
             // The count must drop before Destroy, or the generator stops spawning at maxcars.
             parent.GetComponent<cargenerator>().livecars--;

@@ -108,9 +108,8 @@ public class maincontrol : MonoBehaviour {
 
                 if (Input.GetKeyUp("space"))
                 {
-                    Vector3 temp = hero.transform.position;
                     // Jumps are refused once the hero is past farmovez.
-                    if (temp.z <= farmovez)
+                    if (hero.transform.position.z <= farmovez)
                     {
                         heroposz++;
                         if (heroposz >= 4)

@@ -8,10 +8,8 @@ public class roadlinelife : MonoBehaviour {
     public float distance = 20.0f;
     void Update()
     {
-        var temp = gameObject.transform.position;
-
         // With distance 20 and controlcube at z 0, a line is removed once its z falls below -20.
-        if (temp.z + distance < controlcube.transform.position.z)
+        if (gameObject.transform.position.z + distance < controlcube.transform.position.z)
         {
             // parent must hold the roadlinegenerator whose count this line uses.
             parent.GetComponent<roadlinegenerator>().livelines--;
